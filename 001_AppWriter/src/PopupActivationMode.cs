@@ -1,0 +1,16 @@
+namespace AppWriter
+{
+    /// <summary>
+    /// Combined modes are separate values, not combinable bit flags.
+    /// </summary>
+    public enum PopupActivationMode
+    {
+        LeftClick,
+        RightClick,
+        DoubleClick,
+        LeftOrRightClick,
+        LeftOrDoubleClick,
+        MiddleClick,
+        All
+    }
+}
