@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Threading.Tasks;
-using Microsoft.Threading.Tasks;
 using AppWriter.Configuration;
 using System.Threading;
 using AppWriter.Resources;

@@ -55,7 +55,7 @@ namespace WindowsFormsTestPDFXstuff
             PdfGState gState = new PdfGState();
             gState.FillOpacity = 1.0f;
             contentByte.SetGState(gState);
-            contentByte.SetColorFill(BaseColor.RED);
+            contentByte.SetColorFill(BaseColor.Red);
 
             contentByte.BeginText();
             // Centered on the page midpoint and rotated 45 degrees; e.g. a 612x792 page centers at
@@ -77,7 +77,7 @@ namespace WindowsFormsTestPDFXstuff
     {
       PdfStamper pdfStamper = new PdfStamper(_pdfReader, new FileStream(_outputFilename, FileMode.Create));
 
-      Dictionary<string, PdfLayer> layers = pdfStamper.GetPdfLayers();
+      IDictionary<string, PdfLayer> layers = pdfStamper.GetPdfLayers();
       foreach (KeyValuePair<string, PdfLayer> kv in layers)
       {
         PdfLayer dl = kv.Value;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using iTextSharp.text.pdf;
-using Microsoft.Runtime.CompilerServices;
 using WindowsFormsTestPDFXstuff.Properties;
 using System.Text.RegularExpressions;
 using AppWriter;

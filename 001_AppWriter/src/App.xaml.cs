@@ -1,0 +1,5 @@
+// SKELETON
+namespace AppWriter
+{
+    public partial class App : System.Windows.Application { }
+}

@@ -1,0 +1,9 @@
+// SKELETON
+namespace WindowsFormsTestPDFXstuff
+{
+    static class Program
+    {
+        [System.STAThread]
+        static void Main(string[] args) { }
+    }
+}

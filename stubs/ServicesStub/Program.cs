@@ -1,0 +1,2 @@
+// SKELETON
+namespace ServicesStub { static class Program { static void Main(string[] args) { } } }
