@@ -23,10 +23,13 @@ namespace AppWriter
 
         public static class OfflineContentManager
         {
+            public static string ContentFolder => throw new NotImplementedException();
             public static List<string> OfflineVoices => throw new NotImplementedException();
+            public static bool IsOffline(string language) => throw new NotImplementedException();
         }
 
         public event EventHandler<UserEventArgs> LoggedIn;
+        public event EventHandler<string> CurrentWordChanged;
         public event EventHandler LoggedOut;
         public event EventHandler ProfileUpdateDone;
         public event EventHandler APIRequestStart;
@@ -72,6 +75,8 @@ namespace AppWriter
         public void ReHookKeyboardHook(bool enable) => throw new NotImplementedException();
         public void ReHookMouseHook() => throw new NotImplementedException();
         public void Test() => throw new NotImplementedException();
+        public bool LoginWithSession(string sessionId) => throw new NotImplementedException();
+        public List<string> GetPredictions(string prefix) => throw new NotImplementedException();
         public void SetMachineId(string machineId) => throw new NotImplementedException();
         public void GetOCRRequests() => throw new NotImplementedException();
         public bool OCRForSingleFile(string language, string inPdf, string outPdf) => throw new NotImplementedException();

@@ -8,5 +8,6 @@ namespace AppWriter.Configuration
         public string SessionId { get; set; }
         public string ProfileName { get; set; }
         public string MachineId { get; set; }
+        public string ServicesUrl { get; set; }
     }
 }
