@@ -27,7 +27,7 @@ namespace WindowsFormsTestPDFXstuff
         }
         public static DialogResult Show()
         {
-            Form form = new EditPDFDialog()
+            Form form = new EditMultilineFormFieldDialog()
             {
                 ClientSize = new System.Drawing.Size(350, 190),
                 MinimizeBox = false,

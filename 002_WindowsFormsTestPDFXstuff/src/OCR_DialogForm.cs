@@ -140,7 +140,7 @@ namespace WindowsFormsTestPDFXstuff
             _ocrCancelled = false;
             _noCredits = false;
             // Generate filename
-            var filename = Regex.Replace(_docPathName.Substring(_docPathName.LastIndexOf(@"\") + 1), @"\.pdf$", "",
+            var filename = Regex.Replace(Path.GetFileName(_docPathName), @"\.pdf$", "",
                                          RegexOptions.IgnoreCase);
 
             // Fix filename for overwriting old OCR'ed documents

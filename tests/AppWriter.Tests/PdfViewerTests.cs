@@ -1,0 +1,269 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using AppWriter;
+using AppWriter.Configuration;
+using AxPDFXCviewAxLib;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+using WindowsFormsTestPDFXstuff;
+using Xunit;
+using Settings = AppWriter.Properties.Settings;
+
+namespace AppWriter.Tests
+{
+    /// <summary>Runs WinForms code on an STA thread and answers the dialogs it opens.</summary>
+    static class Ui
+    {
+        public static void Run(Action body)
+        {
+            Exception error = null;
+            var thread = new Thread(() => { try { body(); } catch (Exception e) { error = e; } });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+            if (error != null) throw new Exception("UI thread failed", error);
+        }
+
+        /// <summary>Every 100 ms hands each newly shown form of type T to answer (which closes it).</summary>
+        public static System.Windows.Forms.Timer Answer<T>(Action<T> answer) where T : Form
+        {
+            var seen = new HashSet<Form>();
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var form in Application.OpenForms.OfType<T>().Where(f => f.Visible && seen.Add(f)).ToList())
+                    answer(form);
+            };
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary>Closes Mono's message boxes, keeping their texts.</summary>
+        public static List<string> CollectMessages()
+        {
+            var texts = new List<string>();
+            var type = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic);
+            var field = type.GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+            var seen = new HashSet<Form>();
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => type.IsInstanceOfType(f) && f.Visible && seen.Add(f)).ToList())
+                {
+                    texts.Add((string)field.GetValue(box));
+                    box.Close();
+                }
+            };
+            timer.Start();
+            return texts;
+        }
+
+        public static T Find<T>(Control parent) where T : Control
+        {
+            return parent.Controls.OfType<T>().FirstOrDefault() ?? parent.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(c => c != null);
+        }
+
+        /// <summary>Ticks "don't show again" if asked and presses OK.</summary>
+        public static void Confirm(Form notice, bool dontShowAgain)
+        {
+            Find<CheckBox>(notice).Checked = dontShowAgain;
+            Find<Button>(notice).PerformClick();
+        }
+    }
+
+    static class Pdfs
+    {
+        public static string Folder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "viewer-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        /// <summary>A PDF whose page n reads "Page n", with an optional text field on page 1 at 100,600-300,630.</summary>
+        public static string Make(string path, int pages, string password = null, string field = null, bool multiline = false)
+        {
+            using (var stream = new FileStream(path, FileMode.Create))
+            {
+                var document = new Document(PageSize.A4);
+                var writer = PdfWriter.GetInstance(document, stream);
+                document.Open();
+                for (int i = 1; i <= pages; i++)
+                {
+                    document.NewPage();
+                    document.Add(new Paragraph("Page " + i));
+                    if (i == 1 && field != null)
+                        writer.AddAnnotation(new TextField(writer, new iTextSharp.text.Rectangle(100, 600, 300, 630), field) { Options = multiline ? BaseField.MULTILINE : 0, FontSize = 10 }.GetTextField());
+                }
+                document.Close();
+            }
+            if (password != null)
+            {
+                byte[] data = File.ReadAllBytes(path);
+                using (var stream = new FileStream(path, FileMode.Create))
+                using (var reader = new PdfReader(data))
+                    PdfHelper.AddPassword(reader, stream, password, PdfWriter.AllowPrinting);
+            }
+            return path;
+        }
+
+        public static string Text(string path, int page, string password = null)
+        {
+            var info = new ProcessStartInfo("pdftotext", $"-f {page} -l {page} {(password == null ? "" : "-upw " + password + " ")}\"{path}\" -")
+            { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var process = Process.Start(info))
+                return process.StandardOutput.ReadToEnd();
+        }
+    }
+
+    public class PdfViewerTests
+    {
+        private static FormPDFReader NewViewer()
+        {
+            var viewer = new FormPDFReader(new AppWriterService(new AppWriterConfiguration()));
+            viewer.Show();
+            return viewer;
+        }
+
+        private static void Click(FormPDFReader viewer, string button)
+        {
+            Ui.Find<ZoomToolStrip>(viewer).Items.Cast<ToolStripItem>().First(i => i.Text == button).PerformClick();
+        }
+
+        [Fact]
+        public void OpeningAPdfShowsItsPages()
+        {
+            string path = Pdfs.Make(Path.Combine(Pdfs.Folder(), "three.pdf"), 3);
+            Ui.Run(() =>
+            {
+                var viewer = NewViewer();
+                viewer.PDF_openSpecificDocument(path);
+                Assert.Equal(3, viewer.axCoPDFXCview1.PageCount);
+                Assert.Equal(1, viewer.GetCurrentPageCommandExecute());
+                viewer.axCoPDFXCview1.CurrentPage = 3;
+                Click(viewer, "Zoom in");
+                Assert.Equal(125, viewer.axCoPDFXCview1.Zoom);
+                Assert.Equal(3, viewer.GetCurrentPageCommandExecute());
+                viewer.Dispose();
+            });
+        }
+
+        [Fact]
+        public void ProtectedPdfOpensOnlyWithTheRightPassword_AndSaveAsKeepsIt()
+        {
+            string folder = Pdfs.Folder();
+            string path = Pdfs.Make(Path.Combine(folder, "secret.pdf"), 2, "s3cret");
+            string copy = Path.Combine(folder, "copy.pdf");
+            Ui.Run(() =>
+            {
+                var viewer = NewViewer();
+                var answers = new Queue<string>(new[] { "wrong", null, "wrong", "s3cret" });
+                Ui.Answer<Form>(f =>
+                {
+                    if (f.Name != "PasswordForm") return;
+                    string answer = answers.Dequeue();
+                    Ui.Find<TextBox>(f).Text = answer;
+                    f.DialogResult = answer == null ? DialogResult.Cancel : DialogResult.OK;
+                });
+                viewer.PDF_openSpecificDocument(path);
+                Assert.Null(viewer.axCoPDFXCview1.DocumentPath);
+                viewer.PDF_openSpecificDocument(path);
+                Assert.Empty(answers);
+                Assert.Equal(2, viewer.axCoPDFXCview1.PageCount);
+
+                viewer.SaveDocumentAs(copy);
+                Assert.True(PdfHelper.IsPasswordProtected(copy));
+                Assert.True(PdfHelper.IsPasswordCorrect(copy, "s3cret"));
+                viewer.Dispose();
+            });
+        }
+
+        [Fact]
+        public void TextWrittenAtAPointIsInTheSavedPdf_WithItsStampRecord()
+        {
+            string folder = Pdfs.Folder();
+            string path = Pdfs.Make(Path.Combine(folder, "write.pdf"), 2, "pw");
+            string saved = Path.Combine(folder, "saved.pdf");
+            Ui.Run(() =>
+            {
+                Settings.Default.ShowEditPDFNotice = false;
+                var viewer = NewViewer();
+                Ui.Answer<Form>(f => { if (f.Name == "PasswordForm") { Ui.Find<TextBox>(f).Text = "pw"; f.DialogResult = DialogResult.OK; } });
+                viewer.PDF_openSpecificDocument(path);
+                Click(viewer, "Write");
+                viewer.axCoPDFXCview1.CurrentPage = 2;
+                viewer.Viewer_PageClick(viewer.axCoPDFXCview1, new PageClickEventArgs { Page = 2, X = 100, Y = 700 });
+                viewer.InsertTextFromPopUp("");
+                viewer.InsertTextFromPopUp("Hello stamp");
+                Assert.Equal(2, viewer.GetCurrentPageCommandExecute());
+                viewer.SaveDocumentAs(saved);
+                viewer.Dispose();
+            });
+            Assert.Contains("Hello stamp", Pdfs.Text(saved, 2, "pw"));
+            Assert.DoesNotContain("Hello stamp", Pdfs.Text(saved, 1, "pw"));
+            var stamps = new StampFilesHandling();
+            stamps.SetFileToEdit(saved);
+            stamps.ReadStampPDFInfoFromMetaDataAndInitList();
+            var stamp = Assert.Single(stamps.StampFilesMeta.Values);
+            Assert.Equal(2, stamp.Page);
+            Assert.Equal("Hello stamp", stamp.Text);
+        }
+
+        [Fact]
+        public void ClickOnAFormFieldFillsIt()
+        {
+            string folder = Pdfs.Folder();
+            string path = Pdfs.Make(Path.Combine(folder, "form.pdf"), 1, field: "name");
+            string saved = Path.Combine(folder, "saved.pdf");
+            Ui.Run(() =>
+            {
+                Settings.Default.ShowEditPDFNotice = false;
+                var viewer = NewViewer();
+                viewer.PDF_openSpecificDocument(path);
+                Click(viewer, "Write");
+                viewer.Viewer_PageClick(viewer.axCoPDFXCview1, new PageClickEventArgs { Page = 1, X = 150, Y = 610 });
+                var popUp = Application.OpenForms.OfType<PopUpPDFInputForm>().Single();
+                Assert.Equal(10, popUp.InputFont.Size);
+                viewer.InsertTextFromPopUp("John Doe");
+                viewer.SaveDocumentAs(saved);
+                viewer.Dispose();
+            });
+            using (var reader = new PdfReader(saved))
+                Assert.Equal("John Doe", reader.AcroFields.GetField("name"));
+        }
+
+        [Fact]
+        public void NoticesShowWhileTheirSettingIsOn_UntilDontShowAgain()
+        {
+            string path = Pdfs.Make(Path.Combine(Pdfs.Folder(), "multi.pdf"), 1, field: "notes", multiline: true);
+            Ui.Run(() =>
+            {
+                Settings.Default.ShowEditPDFNotice = true;
+                Settings.Default.ShowEditMultilineFormFieldNotice = true;
+                int editNotices = 0, multilineNotices = 0;
+                Ui.Answer<EditPDFDialog>(f => Ui.Confirm(f, ++editNotices == 2));
+                Ui.Answer<EditMultilineFormFieldDialog>(f => Ui.Confirm(f, ++multilineNotices == 2));
+                var viewer = NewViewer();
+                viewer.PDF_openSpecificDocument(path);
+                var click = new PageClickEventArgs { Page = 1, X = 150, Y = 610 };
+                for (int i = 0; i < 3; i++)
+                {
+                    Click(viewer, "Write");
+                    viewer.Viewer_PageClick(viewer.axCoPDFXCview1, click);
+                    Click(viewer, "Use the selection tool");
+                }
+                Assert.Equal(2, editNotices);
+                Assert.Equal(2, multilineNotices);
+                Assert.False(Settings.Default.ShowEditPDFNotice);
+                Assert.False(Settings.Default.ShowEditMultilineFormFieldNotice);
+                viewer.Dispose();
+            });
+        }
+    }
+}
