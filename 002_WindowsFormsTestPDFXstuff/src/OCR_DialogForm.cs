@@ -530,7 +530,7 @@ namespace WindowsFormsTestPDFXstuff
             {
                 index++;
                 if (f.Contains("OCRed.pdf"))
-                    fileExists.Add(f);
+                    fileExists.Add(tempDirectory + Path.GetFileName(f));
             }
 
             // Walks every page of the source, not only the requested ones. The output always has
@@ -539,8 +539,8 @@ namespace WindowsFormsTestPDFXstuff
             for (int page = 1; page <= _numberOfPages; page++)
             {
                 filenameOCRed = tempDirectory + "filePage_" + page + "_OCRed.pdf";
-                // The path is built the same way as in SendRequest, and GetFiles returns it in
-                // that form because tempDirectory ends with a backslash. Both naming schemes must
+                // The path is built the same way as in SendRequest, and the found files are listed
+                // in that form (tempDirectory plus file name). Both naming schemes must
                 // stay in step or every page falls back to the source.
                 if (!fileExists.Contains(filenameOCRed))
                 {
@@ -562,7 +562,7 @@ namespace WindowsFormsTestPDFXstuff
             {
                 try
                 {
-                    if (filename != outputFilename)
+                    if (Path.GetFileName(filename) != Path.GetFileName(outputFilename))
                         File.Delete(filename);
                 }
                 catch (Exception)

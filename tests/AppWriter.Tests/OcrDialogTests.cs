@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using AppWriter.Configuration;
+using WindowsFormsTestPDFXstuff;
+using Xunit;
+using T = WindowsFormsTestPDFXstuff.Resources.Translations;
+
+namespace AppWriter.Tests
+{
+    public class OcrDialogTests
+    {
+        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        private static Control Field(OCR_DialogForm dialog, string name)
+        {
+            return (Control)typeof(OCR_DialogForm).GetField(name, Private).GetValue(dialog);
+        }
+
+        private static List<int> PageList(OCR_DialogForm dialog)
+        {
+            return (List<int>)typeof(OCR_DialogForm).GetMethod("getPagesSortedList", Private).Invoke(dialog, null);
+        }
+
+        private static List<int> Interval(OCR_DialogForm dialog, string from, string to)
+        {
+            Field(dialog, "textBoxPageFrom").Text = from;
+            Field(dialog, "textBoxPagesTo").Text = to;
+            return PageList(dialog);
+        }
+
+        [Fact]
+        public void PageListRules()
+        {
+            string path = Pdfs.Make(Path.Combine(Pdfs.Folder(), "ten.pdf"), 10);
+            Ui.Run(() =>
+            {
+                var service = new AppWriterService(new AppWriterConfiguration());
+                var viewer = new FormPDFReader(service);
+                viewer.PDF_openSpecificDocument(path);
+                viewer.axCoPDFXCview1.CurrentPage = 4;
+                var dialog = new OCR_DialogForm(service, viewer, path, 10);
+                var messages = Ui.CollectMessages();
+
+                Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 }, PageList(dialog));
+                ((RadioButton)Field(dialog, "radioButtonCurrentPage")).Checked = true;
+                Assert.Equal(new[] { 4 }, PageList(dialog));
+
+                Assert.Equal(new[] { 2, 3, 4 }, Interval(dialog, "2", " 4 "));
+                foreach (var bad in new[] { new[] { "a", "5" }, new[] { "1", "b" }, new[] { "0", "5" }, new[] { "2", "11" }, new[] { "5", "2" } })
+                    Assert.Empty(Interval(dialog, bad[0], bad[1]));
+                Assert.Equal(new[]
+                {
+                    T.From_page_should_be_a_number, T.To_page_should_be_a_number, T.From_page_should_be_a_number_bigger_than_0,
+                    T.To_page_Can_not_be_bigger_than_the_number_of_pages_in_the_document, T.From_page_should_be_bigger_or_same_as_To_page
+                }, messages);
+
+                Field(dialog, "textBoxPages").Text = "3, 1-2, 2, 40";
+                Assert.Equal(new[] { 1, 2, 3 }, PageList(dialog));
+                Field(dialog, "textBoxPages").Text = "x-y, 12";
+                Assert.Empty(PageList(dialog));
+                Assert.Equal(T.The_interval_can_not_be_read, messages[5]);
+                viewer.Dispose();
+            });
+        }
+    }
+}
