@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using AppWriter.Configuration;
 using WindowsFormsTestPDFXstuff;
@@ -62,6 +64,44 @@ namespace AppWriter.Tests
                 Field(dialog, "textBoxPages").Text = "x-y, 12";
                 Assert.Empty(PageList(dialog));
                 Assert.Equal(T.The_interval_can_not_be_read, messages[5]);
+                viewer.Dispose();
+            });
+        }
+    
+        /// <summary>Starts the OCR from the toolbar's button and waits for the result to be shown; returns a copy of it.</summary>
+        private static string Ocr(FormPDFReader viewer)
+        {
+            Ui.Click(viewer, T.OCR_Scan);
+            var dialog = Application.OpenForms.OfType<OCR_DialogForm>().Single();
+            typeof(OCR_DialogForm).GetMethod("buttonStartOCR_Click", Private).Invoke(dialog, new object[] { null, EventArgs.Empty });
+            var until = DateTime.Now.AddMinutes(2);
+            var wait = new System.Windows.Forms.Timer { Interval = 100 };
+            wait.Tick += (s, e) => { if (viewer.m_IsOcrDocument || DateTime.Now > until) Application.ExitThread(); };
+            wait.Start();
+            Application.Run();
+            wait.Dispose();
+            Assert.True(viewer.m_IsOcrDocument);
+            string copy = Path.Combine(Pdfs.Folder(), "result.pdf");
+            File.Copy(viewer.axCoPDFXCview1.DocumentPath, copy);
+            return copy;
+        }
+
+        [Fact]
+        public void OcrOfTwoPages_SendsThemOnlyWithCredits()
+        {
+            string path = Pdfs.Make(Path.Combine(Pdfs.Folder(), "two.pdf"), 2);
+            Ui.Run(() =>
+            {
+                var service = new AppWriterService(new AppWriterConfiguration());
+                var viewer = new FormPDFReader(service);
+                viewer.Show();
+                var messages = Ui.CollectMessages();
+                viewer.PDF_openSpecificDocument(path);
+                string copied = Ocr(viewer);
+                Assert.Equal(0, service.User.OCRRequests.Used);
+                Assert.Equal(new[] { T.OCR_finished_opening_the_OCR_ed_document }, messages);
+                Assert.Contains("Page 1", Pdfs.Text(copied, 1));
+                Assert.Contains("Page 2", Pdfs.Text(copied, 2));
                 viewer.Dispose();
             });
         }

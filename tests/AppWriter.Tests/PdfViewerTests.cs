@@ -69,6 +69,11 @@ namespace AppWriter.Tests
             return parent.Controls.OfType<T>().FirstOrDefault() ?? parent.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(c => c != null);
         }
 
+        public static void Click(FormPDFReader viewer, string button)
+        {
+            Find<ZoomToolStrip>(viewer).Items.Cast<ToolStripItem>().First(i => i.Text == button).PerformClick();
+        }
+
         /// <summary>Ticks "don't show again" if asked and presses OK.</summary>
         public static void Confirm(Form notice, bool dontShowAgain)
         {
@@ -131,11 +136,6 @@ namespace AppWriter.Tests
             return viewer;
         }
 
-        private static void Click(FormPDFReader viewer, string button)
-        {
-            Ui.Find<ZoomToolStrip>(viewer).Items.Cast<ToolStripItem>().First(i => i.Text == button).PerformClick();
-        }
-
         [Fact]
         public void OpeningAPdfShowsItsPages()
         {
@@ -147,7 +147,7 @@ namespace AppWriter.Tests
                 Assert.Equal(3, viewer.axCoPDFXCview1.PageCount);
                 Assert.Equal(1, viewer.GetCurrentPageCommandExecute());
                 viewer.axCoPDFXCview1.CurrentPage = 3;
-                Click(viewer, "Zoom in");
+                Ui.Click(viewer, "Zoom in");
                 Assert.Equal(125, viewer.axCoPDFXCview1.Zoom);
                 Assert.Equal(3, viewer.GetCurrentPageCommandExecute());
                 viewer.Dispose();
@@ -196,7 +196,7 @@ namespace AppWriter.Tests
                 var viewer = NewViewer();
                 Ui.Answer<Form>(f => { if (f.Name == "PasswordForm") { Ui.Find<TextBox>(f).Text = "pw"; f.DialogResult = DialogResult.OK; } });
                 viewer.PDF_openSpecificDocument(path);
-                Click(viewer, "Write");
+                Ui.Click(viewer, "Write");
                 viewer.axCoPDFXCview1.CurrentPage = 2;
                 viewer.Viewer_PageClick(viewer.axCoPDFXCview1, new PageClickEventArgs { Page = 2, X = 100, Y = 700 });
                 viewer.InsertTextFromPopUp("");
@@ -226,7 +226,7 @@ namespace AppWriter.Tests
                 Settings.Default.ShowEditPDFNotice = false;
                 var viewer = NewViewer();
                 viewer.PDF_openSpecificDocument(path);
-                Click(viewer, "Write");
+                Ui.Click(viewer, "Write");
                 viewer.Viewer_PageClick(viewer.axCoPDFXCview1, new PageClickEventArgs { Page = 1, X = 150, Y = 610 });
                 var popUp = Application.OpenForms.OfType<PopUpPDFInputForm>().Single();
                 Assert.Equal(10, popUp.InputFont.Size);
@@ -254,9 +254,9 @@ namespace AppWriter.Tests
                 var click = new PageClickEventArgs { Page = 1, X = 150, Y = 610 };
                 for (int i = 0; i < 3; i++)
                 {
-                    Click(viewer, "Write");
+                    Ui.Click(viewer, "Write");
                     viewer.Viewer_PageClick(viewer.axCoPDFXCview1, click);
-                    Click(viewer, "Use the selection tool");
+                    Ui.Click(viewer, "Use the selection tool");
                 }
                 Assert.Equal(2, editNotices);
                 Assert.Equal(2, multilineNotices);
