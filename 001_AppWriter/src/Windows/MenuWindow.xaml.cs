@@ -285,7 +285,7 @@ namespace AppWriter.Windows
                     }
                     else {
                         this._dictionaryWindow.Show();
-                        this._dictionaryWindow.NavigateTo("https://services.vendor.example/dictionary/lookup?application=appwriter_windows&sessionId=" + this._service.Configuration.SessionId + "&parameters={\"language\":\"da-DK\",\"word\":\"" + word + "\"}");
+                        this._dictionaryWindow.NavigateTo(this._service.Configuration.ServicesUrl + "/dictionary/lookup?application=appwriter_windows&sessionId=" + this._service.Configuration.SessionId + "&parameters={\"language\":\"da-DK\",\"word\":\"" + word + "\"}");
                     }
                     this._dictionaryLookupRunning = false;
                 }));
