@@ -74,7 +74,7 @@ namespace ServicesStub
 
                 object result;
                 if (action == "ocr/page") result = Ocr(sessionId, parameters, body.ToArray());
-                else if (action == "speech/speak") result = Speak(parameters);
+                else if (action == "speech/speak") result = Speak(parameters, Encoding.UTF8.GetString(body.ToArray()));
                 else if (action == "unilogin/submit") result = UniLoginSubmit(Form(Encoding.UTF8.GetString(body.ToArray())), response);
                 else lock (_lock) result = Dispatch(action, sessionId, parameters);
 
@@ -309,9 +309,10 @@ namespace ServicesStub
             finally { Directory.Delete(folder, true); }
         }
 
-        private static Answer Speak(JObject p)
+        /// <summary>The text comes as the body (or as the parameter "text").</summary>
+        private static Answer Speak(JObject p, string body)
         {
-            var text = (string)p["text"];
+            var text = body != "" ? body : (string)p["text"];
             var voice = (string)p["voice"] ?? "";
             var rate = (int?)p["rate"] ?? 0;
             if (string.IsNullOrWhiteSpace(text)) throw new ApiError("SPEECH_TEXT_NOT_SET");

@@ -1,15 +1,7 @@
-// SKELETON: to be filled with the real behaviour.
 using System.Collections.Generic;
 
 namespace AppWriter.GarveTec_API
 {
-    public class ApiRequests
-    {
-        public string GetError() => null;
-        public Newtonsoft.Json.Linq.JToken Request(string module, string action, object parameters) => throw new System.NotImplementedException();
-        public byte[] RequestBytes(string module, string action, object parameters, byte[] upload = null) => throw new System.NotImplementedException();
-        public string BuildUrl(string module, string action, object parameters) => throw new System.NotImplementedException();
-    }
     public class User { public AWLicenseInfo AWLicenseInfo { get; set; } public string Email { get; set; } public OCRRequests OCRRequests { get; set; } }
     public class AWLicenseInfo { public bool Expired { get; set; } public string Status { get; set; } public AWLicenseSettings Settings { get; set; } }
     public class AWLicenseSettings { public List<string> Languages { get; set; } }

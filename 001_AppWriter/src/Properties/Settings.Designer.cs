@@ -123,5 +123,17 @@ namespace AppWriter.Properties
                 this["ShowEditMultilineFormFieldNotice"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://services.vendor.example")]
+        public string ServicesUrl {
+            get {
+                return ((string)(this["ServicesUrl"]));
+            }
+            set {
+                this["ServicesUrl"] = value;
+            }
+        }
     }
 }
