@@ -28,7 +28,7 @@ namespace ServicesStub
 
         public Server()
         {
-            var folder = Path.GetDirectoryName(typeof(Server).Assembly.Location);
+            var folder = AppDomain.CurrentDomain.BaseDirectory;
             _accounts = JsonConvert.DeserializeObject<List<Account>>(File.ReadAllText(Path.Combine(folder, "accounts.json")));
         }
 
