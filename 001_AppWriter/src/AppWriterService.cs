@@ -435,7 +435,8 @@ namespace AppWriter
             state[VK_SHIFT] = (byte)(GetAsyncKeyState(VK_SHIFT) < 0 ? 0x80 : 0);
             state[VK_CAPITAL] = (byte)(GetKeyState(VK_CAPITAL) & 1);
             var typed = new StringBuilder(4);
-            if (ToUnicode(key, scanCode, state, typed, typed.Capacity, 0) != 1) return;
+            // Flag 4 leaves the keyboard state (dead keys) of the typing application alone.
+            if (ToUnicode(key, scanCode, state, typed, typed.Capacity, 4) != 1) return;
             var c = typed[0];
             if (char.IsLetterOrDigit(c) || c == '\'' || c == '-')
             {
