@@ -18,7 +18,7 @@ namespace AppWriter
 
         protected override void OnStartup(StartupEventArgs e)
         {
-            var pdfToOpen = e.Args.Length > 0 ? e.Args[0] : "";
+            var pdfToOpen = e.Args.Length > 0 ? Path.GetFullPath(e.Args[0]) : "";
 
             _instanceMutex = new Mutex(true, InstanceName, out bool firstInstance);
             if (!firstInstance)
