@@ -149,6 +149,7 @@ namespace AppWriter
             Api("user", "logout", null);
             ApiRequests.SessionId = null;
             Configuration.SessionId = "";
+            MyProfile = null;
             LoggedOut?.Invoke(this, EventArgs.Empty);
         }
 
@@ -250,6 +251,8 @@ namespace AppWriter
         /// <summary>Reads the foreground window's selection aloud: PlaybackLoading, PlaybackStarted, PlaybackStopped.</summary>
         public void ReadDocument()
         {
+            // Set before returning: the toolbar reads it right after this call.
+            if (IsWindows) SelectedPDF_Url_In_IE = InternetExplorerPdfUrl(GetForegroundWindow());
             new Thread(() => ReadText(GetSelectedText())) { IsBackground = true }.Start();
         }
 
@@ -416,8 +419,8 @@ namespace AppWriter
             if (nCode >= 0 && (message == WM_KEYDOWN || message == WM_SYSKEYDOWN) && !IsIgnored(GetForegroundWindow()))
             {
                 var data = (KBDLLHOOKSTRUCT)Marshal.PtrToStructure(lParam, typeof(KBDLLHOOKSTRUCT));
-                // Keys this program sends (the copy of the selection) and shortcuts are no typing.
-                if ((data.flags & LLKHF_INJECTED) == 0 && GetAsyncKeyState(VK_CONTROL) >= 0 && GetAsyncKeyState(VK_MENU) >= 0)
+                // Shortcuts (also this program's copy of the selection) are no typing; a predicted word it types is.
+                if (GetAsyncKeyState(VK_CONTROL) >= 0 && GetAsyncKeyState(VK_MENU) >= 0)
                     TypedKey(data.vkCode, data.scanCode);
             }
             return CallNextHookEx(_keyboardHook, nCode, wParam, lParam);

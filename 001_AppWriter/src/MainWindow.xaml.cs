@@ -302,7 +302,7 @@ namespace AppWriter
 
 				_appWriterService.GetUserInfo();
 				
-				OnLoggedIn();
+				if (!OnLoggedIn()) return;
 
 				// args[0] is the executable, so args[1] is the first argument.
 				string[] args = Environment.GetCommandLineArgs();
@@ -353,7 +353,7 @@ namespace AppWriter
 		/// Licence checks run in order and the first failure wins. On failure the login window
 		/// shows the message and nothing further is loaded.
 		/// </summary>
-		private void OnLoggedIn()
+		private bool OnLoggedIn()
 		{
 			{
 
@@ -381,6 +381,9 @@ namespace AppWriter
 
 				if (errorMessage != null)
 				{
+					// The refused session ends, so no later Activate opens a PDF with it.
+					_appWriterService.Logout();
+
 					this.Dispatcher.Invoke((Action)(() =>
 					{
 
@@ -392,7 +395,7 @@ namespace AppWriter
 
 					}));
 
-					return;
+					return false;
 
 				}
 
@@ -430,7 +433,7 @@ namespace AppWriter
 
 					}));
 
-					return;
+					return false;
 				}
 
 
@@ -460,14 +463,13 @@ namespace AppWriter
 
 			}));
 
-
-
+			return true;
 		}
 
 
 		private void _appWriterService_LoggedIn(object sender, UserEventArgs e)
 		{
-			OnLoggedIn();
+			if (!OnLoggedIn()) return;
 
 			if (!String.IsNullOrEmpty(_pdfToOpen))
 			{

@@ -74,7 +74,7 @@ namespace ServicesStub
 
                 object result;
                 if (action == "ocr/page") result = Ocr(sessionId, parameters, body.ToArray());
-                else if (action == "speech/speak") result = Speak(parameters, Encoding.UTF8.GetString(body.ToArray()));
+                else if (action == "speech/speak") result = Speak(sessionId, parameters, Encoding.UTF8.GetString(body.ToArray()));
                 else if (action == "unilogin/submit") result = UniLoginSubmit(Form(Encoding.UTF8.GetString(body.ToArray())), response);
                 else lock (_lock) result = Dispatch(action, sessionId, parameters);
 
@@ -310,8 +310,9 @@ namespace ServicesStub
         }
 
         /// <summary>The text comes as the body (or as the parameter "text").</summary>
-        private static Answer Speak(JObject p, string body)
+        private Answer Speak(string sessionId, JObject p, string body)
         {
+            lock (_lock) User(sessionId);
             var text = body != "" ? body : (string)p["text"];
             var voice = (string)p["voice"] ?? "";
             var rate = (int?)p["rate"] ?? 0;

@@ -13,7 +13,7 @@ namespace AppWriter.Helpers
         public const int WM_KEYDOWN = 0x0100, WM_SYSKEYDOWN = 0x0104;
         public const int WM_LBUTTONDOWN = 0x0201, WM_LBUTTONUP = 0x0202, WM_RBUTTONDOWN = 0x0204, WM_RBUTTONUP = 0x0205, WM_MBUTTONDOWN = 0x0207, WM_MBUTTONUP = 0x0208;
         public const int VK_BACK = 0x08, VK_SHIFT = 0x10, VK_CONTROL = 0x11, VK_MENU = 0x12, VK_CAPITAL = 0x14;
-        public const uint LLKHF_INJECTED = 0x10, KEYEVENTF_KEYUP = 0x2, GA_ROOT = 2;
+        public const uint KEYEVENTF_KEYUP = 0x2, GA_ROOT = 2;
 
         public delegate IntPtr HookProc(int nCode, IntPtr wParam, IntPtr lParam);
 
