@@ -33,14 +33,9 @@ namespace WindowsFormsTestPDFXstuff
             if (args.Length > 0 && args[0].Contains(".pdf"))
             {
                 if (service.ValidateSession(configuration.SessionId))
-                {
-                    service.GetUserInfo();
                     form.PDF_openSpecificDocument(args[0]);
-                }
                 else
-                {
                     MessageBox.Show(Translations.Log_in_to_AppWriter_to_show_PDF, Translations.AppWriter_PDF_information);
-                }
             }
 
             Application.Run(form);

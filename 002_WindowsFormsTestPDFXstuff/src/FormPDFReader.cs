@@ -328,7 +328,10 @@ namespace WindowsFormsTestPDFXstuff
         private void StartOcr()
         {
             string document = axCoPDFXCview1.DocumentPath;
-            if (document == null || _service.User == null)
+            if (document != null)
+                _service.GetOCRRequests();
+            // Without a document or the credit counts (not signed in) there is nothing to scan with.
+            if (document == null || _service.User?.OCRRequests == null)
             {
                 MessageBox.Show(Translations.Cannot_use_OCR);
                 return;
@@ -340,7 +343,6 @@ namespace WindowsFormsTestPDFXstuff
                 return;
             }
             SetWriteMode(false);
-            _service.GetOCRRequests();
             new OCR_DialogForm(_service, this, document, axCoPDFXCview1.PageCount).Show(this);
         }
 

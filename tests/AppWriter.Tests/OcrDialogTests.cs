@@ -5,16 +5,21 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using AppWriter.Configuration;
 using WindowsFormsTestPDFXstuff;
 using Xunit;
 using T = WindowsFormsTestPDFXstuff.Resources.Translations;
 
 namespace AppWriter.Tests
 {
-    public class OcrDialogTests
+    public class OcrDialogTests : IClassFixture<ServicesFixture>
     {
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+        private readonly ServicesFixture _services;
+
+        public OcrDialogTests(ServicesFixture services)
+        {
+            _services = services;
+        }
 
         private static Control Field(OCR_DialogForm dialog, string name)
         {
@@ -37,9 +42,9 @@ namespace AppWriter.Tests
         public void PageListRules()
         {
             string path = Pdfs.Make(Path.Combine(Pdfs.Folder(), "ten.pdf"), 10);
+            var service = _services.SignedInService();
             Ui.Run(() =>
             {
-                var service = new AppWriterService(new AppWriterConfiguration());
                 var viewer = new FormPDFReader(service);
                 viewer.PDF_openSpecificDocument(path);
                 viewer.axCoPDFXCview1.CurrentPage = 4;
@@ -74,12 +79,8 @@ namespace AppWriter.Tests
             Ui.Click(viewer, T.OCR_Scan);
             var dialog = Application.OpenForms.OfType<OCR_DialogForm>().Single();
             typeof(OCR_DialogForm).GetMethod("buttonStartOCR_Click", Private).Invoke(dialog, new object[] { null, EventArgs.Empty });
-            var until = DateTime.Now.AddMinutes(2);
-            var wait = new System.Windows.Forms.Timer { Interval = 100 };
-            wait.Tick += (s, e) => { if (viewer.m_IsOcrDocument || DateTime.Now > until) Application.ExitThread(); };
-            wait.Start();
-            Application.Run();
-            wait.Dispose();
+            for (var until = DateTime.Now.AddMinutes(2); !viewer.m_IsOcrDocument && DateTime.Now < until; Thread.Sleep(20))
+                Application.DoEvents();
             Assert.True(viewer.m_IsOcrDocument);
             string copy = Path.Combine(Pdfs.Folder(), "result.pdf");
             File.Copy(viewer.axCoPDFXCview1.DocumentPath, copy);
@@ -90,18 +91,27 @@ namespace AppWriter.Tests
         public void OcrOfTwoPages_SendsThemOnlyWithCredits()
         {
             string path = Pdfs.Make(Path.Combine(Pdfs.Folder(), "two.pdf"), 2);
+            var service = _services.SignedInService();
             Ui.Run(() =>
             {
-                var service = new AppWriterService(new AppWriterConfiguration());
                 var viewer = new FormPDFReader(service);
                 viewer.Show();
                 var messages = Ui.CollectMessages();
                 viewer.PDF_openSpecificDocument(path);
                 string copied = Ocr(viewer);
                 Assert.Equal(0, service.User.OCRRequests.Used);
-                Assert.Equal(new[] { T.OCR_finished_opening_the_OCR_ed_document }, messages);
-                Assert.Contains("Page 1", Pdfs.Text(copied, 1));
-                Assert.Contains("Page 2", Pdfs.Text(copied, 2));
+
+                _services.GrantOcrCredits(2);
+                viewer.PDF_openSpecificDocument(path);
+                string scanned = Ocr(viewer);
+                service.GetOCRRequests();
+                Assert.Equal(2, service.User.OCRRequests.Used);
+                Assert.Equal(new[] { T.OCR_finished_opening_the_OCR_ed_document, T.OCR_finished_opening_the_OCR_ed_document }, messages);
+                foreach (var result in new[] { copied, scanned })
+                {
+                    Assert.Contains("Page 1", Pdfs.Text(result, 1));
+                    Assert.Contains("Page 2", Pdfs.Text(result, 2));
+                }
                 viewer.Dispose();
             });
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -17,31 +18,59 @@ using Settings = AppWriter.Properties.Settings;
 
 namespace AppWriter.Tests
 {
-    /// <summary>Runs WinForms code on an STA thread and answers the dialogs it opens.</summary>
+    /// <summary>
+    /// Runs WinForms code on one STA thread kept for all tests (Mono's WinForms synchronization
+    /// context posts to the first UI thread only) and answers the dialogs it opens.
+    /// </summary>
     static class Ui
     {
+        private static readonly BlockingCollection<Action> Work = new BlockingCollection<Action>();
+        private static readonly List<System.Windows.Forms.Timer> Timers = new List<System.Windows.Forms.Timer>();
+
+        static Ui()
+        {
+            var thread = new Thread(() => { foreach (var action in Work.GetConsumingEnumerable()) action(); }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+        }
+
         public static void Run(Action body)
         {
             Exception error = null;
-            var thread = new Thread(() => { try { body(); } catch (Exception e) { error = e; } });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
+            var done = new ManualResetEventSlim();
+            Work.Add(() =>
+            {
+                try { body(); }
+                catch (Exception e) { error = e; }
+                finally
+                {
+                    Timers.ForEach(t => t.Dispose());
+                    Timers.Clear();
+                    done.Set();
+                }
+            });
+            done.Wait();
             if (error != null) throw new Exception("UI thread failed", error);
         }
 
+        private static System.Windows.Forms.Timer Every100ms(Action tick)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) => tick();
+            timer.Start();
+            Timers.Add(timer);
+            return timer;
+        }
+
         /// <summary>Every 100 ms hands each newly shown form of type T to answer (which closes it).</summary>
-        public static System.Windows.Forms.Timer Answer<T>(Action<T> answer) where T : Form
+        public static void Answer<T>(Action<T> answer) where T : Form
         {
             var seen = new HashSet<Form>();
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Every100ms(() =>
             {
                 foreach (var form in Application.OpenForms.OfType<T>().Where(f => f.Visible && seen.Add(f)).ToList())
                     answer(form);
-            };
-            timer.Start();
-            return timer;
+            });
         }
 
         /// <summary>Closes Mono's message boxes, keeping their texts.</summary>
@@ -51,16 +80,14 @@ namespace AppWriter.Tests
             var type = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic);
             var field = type.GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
             var seen = new HashSet<Form>();
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Every100ms(() =>
             {
                 foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => type.IsInstanceOfType(f) && f.Visible && seen.Add(f)).ToList())
                 {
                     texts.Add((string)field.GetValue(box));
                     box.Close();
                 }
-            };
-            timer.Start();
+            });
             return texts;
         }
 
