@@ -229,7 +229,13 @@ namespace AppWriter.Tests
                 viewer.InsertTextFromPopUp("");
                 viewer.InsertTextFromPopUp("Hello stamp");
                 Assert.Equal(2, viewer.GetCurrentPageCommandExecute());
+                var messages = Ui.CollectMessages();
+                viewer.Close();
+                Assert.True(viewer.Visible);
                 viewer.SaveDocumentAs(saved);
+                viewer.Close();
+                Assert.False(viewer.Visible);
+                Assert.Equal(new[] { WindowsFormsTestPDFXstuff.Resources.Translations.You_have_not_saved_the_your_changes }, messages);
                 viewer.Dispose();
             });
             Assert.Contains("Hello stamp", Pdfs.Text(saved, 2, "pw"));
