@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using static AppWriter.Helpers.NativeMethods;
 
 namespace AppWriter
 {
@@ -14,8 +15,6 @@ namespace AppWriter
 
         private const int WH_CALLWNDPROCRET = 12, WM_INITDIALOG = 0x0110, IDOK = 1, IDCANCEL = 2;
 
-        private delegate IntPtr HookProc(int nCode, IntPtr wParam, IntPtr lParam);
-
         [StructLayout(LayoutKind.Sequential)]
         private struct CWPRETSTRUCT
         {
@@ -25,15 +24,6 @@ namespace AppWriter
             public uint message;
             public IntPtr hwnd;
         }
-
-        [DllImport("user32.dll")]
-        private static extern IntPtr SetWindowsHookEx(int idHook, HookProc lpfn, IntPtr hMod, uint dwThreadId);
-
-        [DllImport("user32.dll")]
-        private static extern bool UnhookWindowsHookEx(IntPtr hhk);
-
-        [DllImport("user32.dll")]
-        private static extern IntPtr CallNextHookEx(IntPtr hhk, int nCode, IntPtr wParam, IntPtr lParam);
 
         [DllImport("user32.dll", CharSet = CharSet.Unicode)]
         private static extern bool SetDlgItemText(IntPtr hDlg, int nIDDlgItem, string lpString);
