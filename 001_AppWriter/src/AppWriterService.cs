@@ -295,7 +295,6 @@ namespace AppWriter
             if (!IsWindows) return null;
             var window = GetForegroundWindow();
             if (IsIgnored(window)) return null;
-            SelectedPDF_Url_In_IE = InternetExplorerPdfUrl(window);
             string text = null;
             // The clipboard needs an STA thread; callers are pool threads.
             var thread = new Thread(() =>

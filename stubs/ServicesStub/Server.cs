@@ -158,8 +158,7 @@ namespace ServicesStub
                 case "errortype/create":
                     var types = Profile(sessionId, language);
                     if (string.IsNullOrWhiteSpace((string)p["error"]) || string.IsNullOrWhiteSpace((string)p["correct"])) throw new ApiError("ERRORTYPE_NOT_SET");
-                    if (types.CustomErrorTypes.Concat(types.DefaultErrorTypes).Any(t => t.Error == (string)p["error"] && t.Correct == (string)p["correct"]))
-                        throw new ApiError("ERRORTYPE_EXISTS");
+                    if (FindErrorType(types, p, true) != null) throw new ApiError("ERRORTYPE_EXISTS");
                     types.CustomErrorTypes.Add(new ErrorType { Error = (string)p["error"], Correct = (string)p["correct"] });
                     return true;
                 case "errortype/toggle":
@@ -238,11 +237,13 @@ namespace ServicesStub
         private UserDictionary Dictionary(string sessionId, JObject p) =>
             Profile(sessionId, (string)p["language"]).Dictionaries.FirstOrDefault(d => d.Key == (string)p["key"]) ?? throw new ApiError("DICTIONARY_UNKNOWN");
 
-        private ErrorType ErrorType(string sessionId, JObject p, bool withDefaults)
+        private ErrorType ErrorType(string sessionId, JObject p, bool withDefaults) =>
+            FindErrorType(Profile(sessionId, (string)p["language"]), p, withDefaults) ?? throw new ApiError("ERRORTYPE_UNKNOWN");
+
+        private static ErrorType FindErrorType(Profile profile, JObject p, bool withDefaults)
         {
-            var profile = Profile(sessionId, (string)p["language"]);
             var types = withDefaults ? profile.CustomErrorTypes.Concat(profile.DefaultErrorTypes) : profile.CustomErrorTypes;
-            return types.FirstOrDefault(t => t.Error == (string)p["error"] && t.Correct == (string)p["correct"]) ?? throw new ApiError("ERRORTYPE_UNKNOWN");
+            return types.FirstOrDefault(t => t.Error == (string)p["error"] && t.Correct == (string)p["correct"]);
         }
 
         private Answer Lookup(string sessionId, string language, string word)

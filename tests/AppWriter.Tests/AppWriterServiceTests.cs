@@ -183,7 +183,7 @@ namespace AppWriter.Tests
         public void OCR_NeedsCredits_ChecksTheFileAndLanguage_AndCountsTheRequest()
         {
             var service = _services.SignedInService();
-            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            var folder = Pdfs.Folder();
             var page = Path.Combine(folder, "page.pdf");
             var ocred = Path.Combine(folder, "page_OCRed.pdf");
             File.WriteAllBytes(page, TextImagePdf("Hello reading world"));

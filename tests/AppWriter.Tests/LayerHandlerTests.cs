@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using iTextSharp.text;
 using iTextSharp.text.pdf;
 using WindowsFormsTestPDFXstuff;
 using Xunit;
@@ -12,19 +11,10 @@ namespace AppWriter.Tests
 		[Fact]
 		public void AddThenRemoveAppWriterLayer()
 		{
-			var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
-			var plain = Path.Combine(dir, "plain.pdf");
+			var dir = Pdfs.Folder();
+			var plain = Pdfs.Make(Path.Combine(dir, "plain.pdf"), 2);
 			var layered = Path.Combine(dir, "layered.pdf");
 			var copy = Path.Combine(dir, "copy.pdf");
-			using (var doc = new Document())
-			{
-				PdfWriter.GetInstance(doc, new FileStream(plain, FileMode.Create));
-				doc.Open();
-				doc.Add(new Paragraph("one"));
-				doc.NewPage();
-				doc.Add(new Paragraph("two"));
-			}
-
 			var adder = new LayerHandler(plain, layered);
 			adder.AddAppWriterLayer();
 			adder.Close();

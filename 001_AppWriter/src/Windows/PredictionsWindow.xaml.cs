@@ -32,13 +32,10 @@ namespace AppWriter.Windows
         private static extern bool GetGUIThreadInfo(uint idThread, ref GUITHREADINFO info);
 
         [DllImport("user32.dll")]
-        private static extern bool ClientToScreen(IntPtr hWnd, ref POINT point);
+        private static extern bool ClientToScreen(IntPtr hWnd, ref Helpers.NativeMethods.POINT point);
 
         [StructLayout(LayoutKind.Sequential)]
         private struct RECT { public int Left, Top, Right, Bottom; }
-
-        [StructLayout(LayoutKind.Sequential)]
-        private struct POINT { public int X, Y; }
 
         [StructLayout(LayoutKind.Sequential)]
         private struct GUITHREADINFO
@@ -152,7 +149,7 @@ namespace AppWriter.Windows
             info.cbSize = Marshal.SizeOf(info);
             if (!GetGUIThreadInfo(0, ref info) || info.hwndCaret == IntPtr.Zero) { return; }
 
-            var point = new POINT { X = info.rcCaret.Left, Y = info.rcCaret.Bottom };
+            var point = new Helpers.NativeMethods.POINT { X = info.rcCaret.Left, Y = info.rcCaret.Bottom };
             ClientToScreen(info.hwndCaret, ref point);
 
             // Screen pixels to WPF units, through the window's HwndSource, which EnsureHandle made.

@@ -6,8 +6,6 @@ namespace WindowsFormsTestPDFXstuff.Properties {
 
         private static global::System.Resources.ResourceManager resourceMan;
 
-        private static global::System.Globalization.CultureInfo resourceCulture;
-
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
@@ -18,15 +16,15 @@ namespace WindowsFormsTestPDFXstuff.Properties {
         }
 
         internal static global::System.Drawing.Bitmap ocr_dialog_button {
-            get { return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("ocr_dialog_button", resourceCulture))); }
+            get { return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("ocr_dialog_button"))); }
         }
 
         internal static global::System.Drawing.Bitmap small_triangle_right {
-            get { return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("small_triangle_right", resourceCulture))); }
+            get { return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("small_triangle_right"))); }
         }
 
         internal static global::System.Drawing.Bitmap small_triangle_down {
-            get { return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("small_triangle_down", resourceCulture))); }
+            get { return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("small_triangle_down"))); }
         }
     }
 }
