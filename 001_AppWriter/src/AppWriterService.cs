@@ -155,8 +155,7 @@ namespace AppWriter
 
         public void GetUserInfo()
         {
-            var result = Api("user", "info", null);
-            if (result != null) User = result.ToObject<User>();
+            User = Api("user", "info", null)?.ToObject<User>() ?? new User();
         }
 
         public bool ForgotUsernameOrPassword(string email, string culture) => Api("user", "forgot", new { email, culture }) != null;

@@ -70,6 +70,11 @@ namespace AppWriter.Tests
             Assert.True(loggedOut);
             Assert.Equal("", _services.Configuration.SessionId);
             Assert.False(service.ValidateSession(session));
+
+            // A refused user/info after logout leaves no earlier user's data or licence.
+            service.GetUserInfo();
+            Assert.Null(service.User.Email);
+            Assert.Null(service.User.AWLicenseInfo);
         }
 
         [Fact]
