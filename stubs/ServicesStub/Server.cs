@@ -178,9 +178,9 @@ namespace ServicesStub
                     var content = JsonConvert.SerializeObject(new { language, voices = Languages.Voices[language] });
                     return new Answer { Bytes = Encoding.UTF8.GetBytes(content), ContentType = "application/octet-stream" };
                 case "version/latest":
-                    return new { version = LatestVersion, file = "AppWriterSetup.exe" };
+                    return new { version = LatestVersion, file = "AppWriterSetup.cmd" };
                 case "version/installer":
-                    return new Answer { Bytes = Encoding.UTF8.GetBytes("Stand-in installer of version " + LatestVersion), ContentType = "application/octet-stream" };
+                    return new Answer { Bytes = Encoding.ASCII.GetBytes("@echo Stand-in for the installer of version " + LatestVersion + "\r\n"), ContentType = "application/octet-stream" };
                 case "unilogin/page":
                     return UniLoginPage("");
                 case "unilogin/done":
