@@ -200,23 +200,33 @@ namespace WindowsFormsTestPDFXstuff
 
             string working = _stamps.GetLatestFileToEdit();
             byte[] data = File.ReadAllBytes(working);
-            using (var reader = PdfHelper.GetReader(data))
-            using (var stream = new FileStream(working, FileMode.Create))
-            using (var stamper = new PdfStamper(reader, stream))
+            var stream = new MemoryStream();
+            try
             {
-                if (_insertField != null)
+                using (var reader = PdfHelper.GetReader(data))
+                using (var stamper = new PdfStamper(reader, stream))
                 {
-                    stamper.AcroFields.SetField(_insertField, text);
-                }
-                else
-                {
-                    var content = stamper.GetOverContent(_insertPage);
-                    content.BeginText();
-                    content.SetFontAndSize(BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, false), 12);
-                    content.ShowTextAligned(Element.ALIGN_LEFT, text, (float)_insertX, (float)_insertY - 12, 0);
-                    content.EndText();
+                    if (_insertField != null)
+                    {
+                        stamper.AcroFields.SetField(_insertField, text);
+                    }
+                    else
+                    {
+                        var content = stamper.GetOverContent(_insertPage);
+                        content.BeginText();
+                        content.SetFontAndSize(BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, false), 12);
+                        content.ShowTextAligned(Element.ALIGN_LEFT, text, (float)_insertX, (float)_insertY - 12, 0);
+                        content.EndText();
+                    }
                 }
             }
+            catch (BadPasswordException)
+            {
+                // Opened with the user password only, the library refuses to stamp.
+                MessageBox.Show(Translations.There_was_an_error_please_try_again);
+                return;
+            }
+            File.WriteAllBytes(working, stream.ToArray());
             PDFPassword.AddToPdf(working);
 
             if (_insertField == null)

@@ -249,6 +249,34 @@ namespace AppWriter.Tests
         }
 
         [Fact]
+        public void WritingRefusedWithoutTheOwnerPassword_ShowsTheError_AndLeavesTheWorkingCopy()
+        {
+            string folder = Pdfs.Folder();
+            string plain = Pdfs.Make(Path.Combine(folder, "plain.pdf"), 1);
+            string path = Path.Combine(folder, "owner-" + Guid.NewGuid().ToString("N") + ".pdf");
+            using (var reader = new PdfReader(plain))
+            using (var stream = new FileStream(path, FileMode.Create))
+                PdfEncryptor.Encrypt(reader, stream, true, "secret", "owner", PdfWriter.AllowPrinting);
+            string working = Path.Combine(FormPDFReader.WorkFolder, Path.GetFileName(path));
+            Ui.Run(() =>
+            {
+                Settings.Default.ShowEditPDFNotice = false;
+                var viewer = NewViewer();
+                Ui.Answer<Form>(f => { if (f.Name == "PasswordForm") { Ui.Find<TextBox>(f).Text = "secret"; f.DialogResult = DialogResult.OK; } });
+                viewer.PDF_openSpecificDocument(path);
+                Ui.Click(viewer, "Write");
+                byte[] before = File.ReadAllBytes(working);
+                viewer.Viewer_PageClick(viewer.axCoPDFXCview1, new PageClickEventArgs { Page = 1, X = 100, Y = 700 });
+                var messages = Ui.CollectMessages();
+                viewer.InsertTextFromPopUp("Hello");
+                Assert.Equal(new[] { WindowsFormsTestPDFXstuff.Resources.Translations.There_was_an_error_please_try_again }, messages);
+                Assert.Equal(before, File.ReadAllBytes(working));
+                Assert.True(viewer.Visible);
+                viewer.Dispose();
+            });
+        }
+
+        [Fact]
         public void ClickOnAFormFieldFillsIt()
         {
             string folder = Pdfs.Folder();
