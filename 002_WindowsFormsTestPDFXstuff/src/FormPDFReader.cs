@@ -233,7 +233,17 @@ namespace WindowsFormsTestPDFXstuff
             {
                 var stamp = new StampObject();
                 stamp.StampObjectSetObjectValues(0, working, _insertPage, (int)_insertX, (int)_insertY, text.Length * 6, text);
-                _stamps.AddStampInfoNew(stamp);
+                try
+                {
+                    _stamps.AddStampInfoNew(stamp);
+                }
+                catch (Exception)
+                {
+                    // Without its record the text is taken out again, so trying again writes it once.
+                    File.WriteAllBytes(working, data);
+                    MessageBox.Show(Translations.There_was_an_error_please_try_again);
+                    return;
+                }
             }
 
             int page = axCoPDFXCview1.CurrentPage;

@@ -75,17 +75,21 @@ namespace WindowsFormsTestPDFXstuff
     /// </summary>
     public void RemoveAppWriterLayer()
     {
-      PdfStamper pdfStamper = new PdfStamper(_pdfReader, new FileStream(_outputFilename, FileMode.Create));
-
-      IDictionary<string, PdfLayer> layers = pdfStamper.GetPdfLayers();
-      foreach (KeyValuePair<string, PdfLayer> kv in layers)
+      // The stream is closed even when the stamper or the layer listing fails.
+      using (FileStream stream = new FileStream(_outputFilename, FileMode.Create))
       {
-        PdfLayer dl = kv.Value;
-        PdfName name = new PdfName(kv.Key);
-        Console.WriteLine(kv.Key);
-      }
+        PdfStamper pdfStamper = new PdfStamper(_pdfReader, stream);
 
-      pdfStamper.Close();
+        IDictionary<string, PdfLayer> layers = pdfStamper.GetPdfLayers();
+        foreach (KeyValuePair<string, PdfLayer> kv in layers)
+        {
+          PdfLayer dl = kv.Value;
+          PdfName name = new PdfName(kv.Key);
+          Console.WriteLine(kv.Key);
+        }
+
+        pdfStamper.Close();
+      }
     }
   }
 }

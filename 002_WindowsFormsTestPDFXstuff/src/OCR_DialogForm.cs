@@ -118,11 +118,14 @@ namespace WindowsFormsTestPDFXstuff
 
         /// <summary>
         /// Unlike the Cancel button, this also sets the flag so a running start handler stops at
-        /// its next check.
+        /// its next check, and closes the OCR status form. SendRequest calls it from a worker
+        /// thread, so it runs itself on the dialog's thread.
         /// </summary>
         public void CancelOCR()
         {
+            if (InvokeRequired) { Invoke((Action)CancelOCR); return; }
             _ocrCancelled = true;
+            _formReader.CloseOcrStatusForm();
             Close();
         }
 
@@ -148,7 +151,7 @@ namespace WindowsFormsTestPDFXstuff
             {
                 // Strips a trailing " OCR" or " OCR n", so running OCR again on "Report OCR 2"
                 // produces "Report OCR.pdf" and not "Report OCR 2 OCR.pdf".
-                filename = Regex.Replace(filename, @" OCR( \d+)?", "");
+                filename = Regex.Replace(filename, @" OCR( \d+)?$", "");
             }
 
             // Generate the temp directory in Solleria AppWriter AppData
@@ -250,15 +253,17 @@ namespace WindowsFormsTestPDFXstuff
                 File.Move(outputFilename, fileName);
                 outputFilename = fileName;
 
-                // Set the password again
-                PdfReader reader = PdfHelper.GetReader(outputFilename);
+                // Set the password again. The file is read into memory first, because it is rewritten
+                // in place.
+                PdfReader reader = PdfHelper.GetReader(File.ReadAllBytes(outputFilename));
                 if (PDFPassword.HasPassword())
                 {
-                    using (var stream = new FileStream(outputFilename, FileMode.Append, FileAccess.ReadWrite))
+                    using (var stream = new FileStream(outputFilename, FileMode.Create, FileAccess.Write))
                     {
                         PdfHelper.AddPassword(reader, stream, PDFPassword.Password, PDFPassword.Permissions);
                     }
                 }
+                reader.Close();
             }
 
             int errorCode;

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Text;
 
@@ -60,17 +61,26 @@ namespace WindowsFormsTestPDFXstuff
 
         /// <summary>
         /// Rewrites the file in place, which is why it is read fully into memory before
-        /// FileMode.Create truncates it. If no password is set, the file is left unchanged.
+        /// FileMode.Create truncates it; if reading or encrypting fails, that content is written
+        /// back before the error is passed on. If no password is set, the file is left unchanged.
         /// </summary>
         public static void AddToPdf(string destinationFile)
         {
             if (PDFPassword.HasPassword())
             {
                 byte[] pdfData = File.ReadAllBytes(destinationFile);
-                using (FileStream fileStream = new FileStream(destinationFile, FileMode.Create, FileAccess.Write))
-                using (var reader = PdfHelper.GetReader(pdfData))
+                try
                 {
-                    PdfHelper.AddPassword(reader, fileStream, PDFPassword.Password, PDFPassword.Permissions);
+                    using (FileStream fileStream = new FileStream(destinationFile, FileMode.Create, FileAccess.Write))
+                    using (var reader = PdfHelper.GetReader(pdfData))
+                    {
+                        PdfHelper.AddPassword(reader, fileStream, PDFPassword.Password, PDFPassword.Permissions);
+                    }
+                }
+                catch (Exception)
+                {
+                    File.WriteAllBytes(destinationFile, pdfData);
+                    throw;
                 }
             }
         }

@@ -27,9 +27,8 @@ namespace WindowsFormsTestPDFXstuff
                 foreach (int iPage in pagesList)
                 {
                     pdfFilesFolder = Path.Combine(appWriterFolder, directoryName);
-                    // No separator is added, so the output sits beside the folder with a name like
-                    // "<directoryName>filePage_3.pdf" rather than inside it.
-                    pdfFilesFolder = pdfFilesFolder + "filePage_" + iPage + ".pdf";
+                    // The output goes inside the folder, e.g. "<directoryName>\filePage_3.pdf".
+                    pdfFilesFolder = Path.Combine(pdfFilesFolder, "filePage_" + iPage + ".pdf");
 
                     // With addPassword false, pages are written without re-applying the shared
                     // password.
@@ -72,6 +71,7 @@ namespace WindowsFormsTestPDFXstuff
             iTextSharp.text.Document sourceDocument = null;
             PdfCopy pdfCopyProvider = null;
             PdfImportedPage importedPage = null;
+            FileStream outputStream = null;
 
             try
             {
@@ -86,7 +86,7 @@ namespace WindowsFormsTestPDFXstuff
                     // document and an output file stream:
                     pdfCopyProvider = new PdfCopy(
                             sourceDocument,
-                            new System.IO.FileStream(outputPdfPath, FileMode.Create));
+                            outputStream = new System.IO.FileStream(outputPdfPath, FileMode.Create));
 
                     sourceDocument.Open();
 
@@ -96,9 +96,10 @@ namespace WindowsFormsTestPDFXstuff
                                                 pageNumber);
                     pdfCopyProvider.AddPage(importedPage);
 
-                    // Closing the document finishes the copy and closes the output stream. This
-                    // must happen before AddToPdf reopens the file.
+                    // Closing the document finishes the copy; the output stream is closed as well
+                    // (the library leaves it open). This must happen before AddToPdf reopens the file.
                     sourceDocument.Close();
+                    outputStream.Close();
                     pdfReader.Close();
                     if (addPassword)
                         PDFPassword.AddToPdf(outputPdfPath);
@@ -109,11 +110,15 @@ namespace WindowsFormsTestPDFXstuff
                 Console.WriteLine("CreatePage failed: " + pageNumber + Environment.NewLine + ex.Message);
                 if (pdfReader != null)
                     pdfReader.Close();
+                if (outputStream != null)
+                    outputStream.Close();
             }
         }
 
         public void MergePDFFiles(string destinationFile, string[] sourceFiles)
         {
+            FileStream outputStream = null;
+            List<PdfReader> readerList = new List<PdfReader>();
             try
             {
                 DeleteIfExists(destinationFile);
@@ -126,13 +131,12 @@ namespace WindowsFormsTestPDFXstuff
                 var document = new Document(PageSize.A4);
 
                 // open the writer
-                var writer = PdfWriter.GetInstance(document, new FileStream(destinationFile, FileMode.Create));
+                var writer = PdfWriter.GetInstance(document, outputStream = new FileStream(destinationFile, FileMode.Create));
                 document.Open();
                 var cb = writer.DirectContent;
                 PdfImportedPage page;
                 int rotation;
 
-                List<PdfReader> readerList = new List<PdfReader>();
                 while (f < _sourceFiles.Length)
                 {
                     PdfReader reader = PdfHelper.GetReader(_sourceFiles[f]);
@@ -168,6 +172,8 @@ namespace WindowsFormsTestPDFXstuff
                 }
                 document.Close();
                 writer.Close();
+                // The library leaves the stream open, and AddToPdf below rewrites the file.
+                outputStream.Close();
                 foreach (PdfReader rd in readerList)
                 {
                     rd.Close();
@@ -179,6 +185,11 @@ namespace WindowsFormsTestPDFXstuff
             catch (Exception e)
             {
                 Console.WriteLine("Merge PDF FAIL: " + e.Message);
+                // Releases the destination and the sources read so far.
+                if (outputStream != null)
+                    outputStream.Close();
+                foreach (PdfReader rd in readerList)
+                    rd.Close();
             }
         }
 

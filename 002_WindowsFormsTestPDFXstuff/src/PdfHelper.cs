@@ -192,7 +192,7 @@ namespace WindowsFormsTestPDFXstuff
             info.RedirectStandardError = true;
             // Arguments go through QuoteArgument so paths with spaces and passwords containing
             // quotes reach the tool as single arguments.
-            info.Arguments = string.Format("cpdf -decrypt {0} {1} -o {2}", QuoteArgument(inputFile), QuoteArgument("owner=" + password), QuoteArgument(fileName));
+            info.Arguments = string.Format("-decrypt {0} {1} -o {2}", QuoteArgument(inputFile), QuoteArgument("owner=" + password), QuoteArgument(fileName));
 
             try
             {
@@ -204,10 +204,10 @@ namespace WindowsFormsTestPDFXstuff
                     var errorString = process.StandardError.ReadToEnd();
 
                     // Any text on standard error counts as failure, and the original file is
-                    // restored to its path before the exception is thrown.
+                    // restored to its path, over any partial output, before the exception is thrown.
                     if (!string.IsNullOrEmpty(errorString))
                     {
-                        File.Copy(inputFile, fileName);
+                        File.Copy(inputFile, fileName, true);
                         File.Delete(inputFile);
 
                         // This is mapped to BadPasswordException so that IsPasswordCorrect returns
@@ -223,6 +223,13 @@ namespace WindowsFormsTestPDFXstuff
             }
             catch (Exception)
             {
+                // The tool could not be started or failed: the original goes back to its path,
+                // over any partial output there.
+                if (File.Exists(inputFile))
+                {
+                    File.Copy(inputFile, fileName, true);
+                    File.Delete(inputFile);
+                }
                 throw;
             }
         }

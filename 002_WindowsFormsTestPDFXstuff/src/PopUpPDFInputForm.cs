@@ -130,6 +130,8 @@ namespace WindowsFormsTestPDFXstuff
                 }
                 
                 // A single-line box stamps on Shift+Enter too.
+                // The key goes no further, so no newline lands in the cleared box.
+                e.SuppressKeyPress = true;
                 StampTheText();
             }
 

@@ -92,7 +92,7 @@ namespace WindowsFormsTestPDFXstuff
             stampFirstInfo += "¤" + stampObject.Text;
            
             // If the in-memory list already holds i, the lowest id free in the list is used for
-            // both the list and the metadata key.
+            // the list, the metadata key and the record.
             if (!StampFilesMeta.ContainsKey(i))
             {
                 StampFilesMeta.Add(i, stampObject);
@@ -105,11 +105,22 @@ namespace WindowsFormsTestPDFXstuff
                     i++;
                 }
                 StampFilesMeta.Add(i, stampObject);
+                stampFirstInfo = i + stampFirstInfo.Substring(stampFirstInfo.IndexOf('¤'));
             }
+            stampObject.ID = i;
 
             //add meta to PDF
             string stampID = "stamp" + i.ToString();
-            AddStampInfoToFileMetadata(stampID, stampFirstInfo);     
+            try
+            {
+                AddStampInfoToFileMetadata(stampID, stampFirstInfo);
+            }
+            catch (Exception)
+            {
+                // The file has no record of it, so neither does the list.
+                StampFilesMeta.Remove(i);
+                throw;
+            }
         }
 
         private void AddStampInfoToFileMetadata(String stampID, String stampInfo)
@@ -154,8 +165,8 @@ namespace WindowsFormsTestPDFXstuff
                             using (var ms = new MemoryStream())
                             {
                                 var xmp = new XmpWriter(ms, dicX);                                                                                                                                
-                                stamper.XmpMetadata = ms.ToArray();                               
                                 xmp.Close();
+                                stamper.XmpMetadata = ms.ToArray();                               
                             }
                         }
                     }
@@ -171,8 +182,9 @@ namespace WindowsFormsTestPDFXstuff
             catch (Exception e)
             {
 
-                // Failures are only written to the console, and the caller gets no signal.
+                // Failures are written to the console and passed on to the caller.
                 Console.WriteLine("Error adding stamp to metadata" + e.Message);
+                throw;
 
             }            
         }
@@ -261,8 +273,8 @@ namespace WindowsFormsTestPDFXstuff
                         using (var ms = new MemoryStream())
                         {
                             var xmp = new XmpWriter(ms, dicX);
-                            stamper.XmpMetadata = ms.ToArray();
                             xmp.Close();
+                            stamper.XmpMetadata = ms.ToArray();
                         }
                     }
                 }
@@ -310,8 +322,8 @@ namespace WindowsFormsTestPDFXstuff
                         using (var ms = new MemoryStream())
                         {
                             var xmp = new XmpWriter(ms, dicX);
-                            stamper.XmpMetadata = ms.ToArray();
                             xmp.Close();
+                            stamper.XmpMetadata = ms.ToArray();
                         }
                     }
                 }
@@ -392,7 +404,7 @@ namespace WindowsFormsTestPDFXstuff
                             if (!kvp.Value.StartsWith("removed"))
                             {
                                 //get stampnr from stampID as number...=kvp.Key
-                                if (!stampInfo.StartsWith(kvp.Key.ToString()))
+                                if (!stampInfo.StartsWith(kvp.Key.ToString() + "¤"))
                                 {
                                     // A value with no '¤' gives IndexOf -1, and Substring(-1)
                                     // throws.
@@ -409,8 +421,8 @@ namespace WindowsFormsTestPDFXstuff
                         using (var ms = new MemoryStream())
                         {
                             var xmp = new XmpWriter(ms, dicX);
-                            stamper.XmpMetadata = ms.ToArray();
                             xmp.Close();
+                            stamper.XmpMetadata = ms.ToArray();
                         }
                     }
                 }

@@ -73,14 +73,26 @@ namespace AppWriter.Tests
             });
         }
     
-        /// <summary>Starts the OCR from the toolbar's button and waits for the result to be shown; returns a copy of it.</summary>
-        private static string Ocr(FormPDFReader viewer)
+        /// <summary>Starts the OCR from the toolbar's button; started runs once the start handler waits for its first step.</summary>
+        private static void StartOcr(FormPDFReader viewer, Action started = null)
         {
             Ui.Click(viewer, T.OCR_Scan);
             var dialog = Application.OpenForms.OfType<OCR_DialogForm>().Single();
             typeof(OCR_DialogForm).GetMethod("buttonStartOCR_Click", Private).Invoke(dialog, new object[] { null, EventArgs.Empty });
-            for (var until = DateTime.Now.AddMinutes(2); !viewer.m_IsOcrDocument && DateTime.Now < until; Thread.Sleep(20))
+            started?.Invoke();
+        }
+
+        private static void WaitWhile(Func<bool> condition)
+        {
+            for (var until = DateTime.Now.AddMinutes(2); condition() && DateTime.Now < until; Thread.Sleep(20))
                 Application.DoEvents();
+        }
+
+        /// <summary>Starts the OCR and waits for the result to be shown; returns a copy of it.</summary>
+        private static string Ocr(FormPDFReader viewer, Action started = null)
+        {
+            StartOcr(viewer, started);
+            WaitWhile(() => !viewer.m_IsOcrDocument);
             Assert.True(viewer.m_IsOcrDocument);
             string copy = Path.Combine(Pdfs.Folder(), "result.pdf");
             File.Copy(viewer.axCoPDFXCview1.DocumentPath, copy);
@@ -111,6 +123,48 @@ namespace AppWriter.Tests
                 {
                     Assert.Contains("Page 1", Pdfs.Text(result, 1));
                     Assert.Contains("Page 2", Pdfs.Text(result, 2));
+                }
+
+                // The services stop answering during a run: the error is shown, and the dialog and the status form close.
+                _services.GrantOcrCredits(1);
+                viewer.PDF_openSpecificDocument(path);
+                StartOcr(viewer, () => _services.Server.Stop());
+                WaitWhile(() => Application.OpenForms.OfType<OCR_DialogForm>().Any());
+                _services.Server.Start(new Uri(_services.Configuration.ServicesUrl).Port);
+                Assert.Equal(T.There_was_an_error_please_try_again, messages.Last());
+                Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f.Text == T.OCR_status);
+                viewer.Dispose();
+            });
+
+            // Pages are split into the folder named.
+            string pages = "pages-" + Guid.NewGuid().ToString("N");
+            new PDF_HelpingClass().CreateOnePagePDFs(new List<int> { 2 }, path, pages);
+            Assert.Contains("Page 2", Pdfs.Text(Path.Combine(FormPDFReader.WorkFolder, pages, "filePage_2.pdf"), 1));
+        }
+
+        [Fact]
+        public void OcrOfAProtectedPdf_ReplacesAnEarlierResult_AndKeepsThePassword()
+        {
+            string path = Pdfs.Make(Path.Combine(Pdfs.Folder(), "locked.pdf"), 2, "pw");
+            var service = _services.SignedInService();
+            Ui.Run(() =>
+            {
+                var viewer = new FormPDFReader(service);
+                viewer.Show();
+                Ui.CollectMessages();
+                Ui.Answer<Form>(f => { if (f.Name == "PasswordForm") { Ui.Find<TextBox>(f).Text = "pw"; f.DialogResult = DialogResult.OK; } });
+                viewer.PDF_openSpecificDocument(path);
+                string first = Ocr(viewer);
+                // An earlier result still lies in the OCR folder (the viewer holds it open on Windows), so the new one gets a numbered name first.
+                viewer.PDF_openSpecificDocument(path);
+                string earlier = Path.Combine(FormPDFReader.WorkFolder, "OCR_Files", "locked OCR.pdf");
+                string second = Ocr(viewer, () => File.Copy(path, earlier));
+                Assert.EndsWith(@"OCR_Files\locked OCR.pdf", viewer.axCoPDFXCview1.DocumentPath);
+                foreach (var result in new[] { first, second })
+                {
+                    Assert.True(PdfHelper.IsPasswordCorrect(result, "pw"));
+                    Assert.False(PdfHelper.IsPasswordCorrect(result, "other"));
+                    Assert.Contains("Page 2", Pdfs.Text(result, 2, "pw"));
                 }
                 viewer.Dispose();
             });

@@ -91,6 +91,14 @@ namespace AppWriter.Tests
             return texts;
         }
 
+        /// <summary>Hands a control the key-down and character messages of Enter, as the message loop does.</summary>
+        public static void PressEnter(Control control)
+        {
+            var wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+            wndProc.Invoke(control, new object[] { Message.Create(control.Handle, 0x100, (IntPtr)Keys.Return, IntPtr.Zero) });
+            wndProc.Invoke(control, new object[] { Message.Create(control.Handle, 0x102, (IntPtr)'\r', IntPtr.Zero) });
+        }
+
         public static T Find<T>(Control parent) where T : Control
         {
             return parent.Controls.OfType<T>().FirstOrDefault() ?? parent.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(c => c != null);
@@ -274,6 +282,32 @@ namespace AppWriter.Tests
                 Assert.True(viewer.Visible);
                 viewer.Dispose();
             });
+            // Adding the password fails the same way and leaves the file as it was,
+            Assert.ThrowsAny<Exception>(() => PDFPassword.AddToPdf(working));
+            Assert.Equal(File.ReadAllBytes(path), File.ReadAllBytes(working));
+            // and a stamp whose record can't be written into the file is not kept.
+            var stamps = new StampFilesHandling();
+            stamps.SetFileToEdit(working);
+            Assert.ThrowsAny<Exception>(() => stamps.AddStampInfoNew(new StampObject()));
+            Assert.Empty(stamps.StampFilesMeta);
+        }
+
+        [Fact]
+        public void ExternalDecryption_GetsItsArguments_AndKeepsTheFileWhenTheToolIsMissing()
+        {
+            string path = Pdfs.Make(Path.Combine(Pdfs.Folder(), "r6.pdf"), 1, "pw");
+            byte[] original = File.ReadAllBytes(path);
+            Assert.ThrowsAny<Exception>(() => PdfHelper.DecryptToPDF1Standard(path, "pw"));
+            Assert.Equal(original, File.ReadAllBytes(path));
+
+            // A tool that takes the arguments "-decrypt in owner=password -o out" and copies in to out.
+            string tools = Pdfs.Folder(), searchPath = Environment.GetEnvironmentVariable("PATH");
+            File.WriteAllText(Path.Combine(tools, "cpdf.exe"), "#!/bin/sh\n[ \"$1 $3 $4\" = \"-decrypt owner=pw -o\" ] || { echo \"bad arguments: $*\" >&2; exit 2; }\ncp \"$2\" \"$5\"\n");
+            Process.Start("chmod", "+x " + Path.Combine(tools, "cpdf.exe")).WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", tools + ":" + searchPath);
+            try { PdfHelper.DecryptToPDF1Standard(path, "pw"); }
+            finally { Environment.SetEnvironmentVariable("PATH", searchPath); }
+            Assert.Equal(original, File.ReadAllBytes(path));
         }
 
         [Fact]
@@ -282,6 +316,8 @@ namespace AppWriter.Tests
             string folder = Pdfs.Folder();
             string path = Pdfs.Make(Path.Combine(folder, "form.pdf"), 1, field: "name");
             string saved = Path.Combine(folder, "saved.pdf");
+            string notes = Pdfs.Make(Path.Combine(folder, "notes.pdf"), 1, field: "notes", multiline: true);
+            string savedNotes = Path.Combine(folder, "saved-notes.pdf");
             Ui.Run(() =>
             {
                 Settings.Default.ShowEditPDFNotice = false;
@@ -293,10 +329,22 @@ namespace AppWriter.Tests
                 Assert.Equal(10, popUp.InputFont.Size);
                 viewer.InsertTextFromPopUp("John Doe");
                 viewer.SaveDocumentAs(saved);
+
+                // In a multiline field, Enter writes the text and leaves the pop-up empty.
+                Settings.Default.ShowEditMultilineFormFieldNotice = false;
+                viewer.PDF_openSpecificDocument(notes);
+                Ui.Click(viewer, "Write");
+                viewer.Viewer_PageClick(viewer.axCoPDFXCview1, new PageClickEventArgs { Page = 1, X = 150, Y = 610 });
+                popUp.InputText = "Some notes";
+                Ui.PressEnter(Ui.Find<TextBox>(popUp));
+                Assert.Equal("", popUp.InputText);
+                viewer.SaveDocumentAs(savedNotes);
                 viewer.Dispose();
             });
             using (var reader = new PdfReader(saved))
                 Assert.Equal("John Doe", reader.AcroFields.GetField("name"));
+            using (var reader = new PdfReader(savedNotes))
+                Assert.Equal("Some notes", reader.AcroFields.GetField("notes"));
         }
 
         [Fact]
