@@ -67,7 +67,7 @@ namespace AppWriter
 
 				// The reader was created on the PDF thread, so every call on it is queued through
 				// PdfThreadDispatcher.
-				if (pdfToOpen.Contains(".pdf"))
+				if (pdfToOpen.IndexOf(".pdf", StringComparison.OrdinalIgnoreCase) >= 0)
 				{
 
 					_appWriterService.PdfThreadDispatcher.BeginInvoke((Action)(() =>
@@ -140,13 +140,13 @@ namespace AppWriter
 
 			request.Timeout = 5000;
 
-			// Any exception from EndGetResponse, including the 5000 ms timeout, counts as offline.
+			// Any exception from EndGetResponse counts as offline.
 			request.BeginGetResponse((result) =>
 			{
 
 				try
 				{
-					request.EndGetResponse(result);
+					request.EndGetResponse(result).Dispose();
 
 				}
 				catch (Exception)
@@ -158,8 +158,12 @@ namespace AppWriter
 
 			}, null);
 
-			// Blocks the UI thread until the callback has run.
-			resetEvent.WaitOne();
+			// Blocks the UI thread until the callback has run. Timeout covers only synchronous
+			// requests, so no answer within it also counts as offline (and the start ends there).
+			if (!resetEvent.WaitOne(request.Timeout))
+			{
+				hasInternetConnection = false;
+			}
 
 			if (hasInternetConnection == false)
 			{
@@ -307,22 +311,20 @@ namespace AppWriter
 				// args[0] is the executable, so args[1] is the first argument.
 				string[] args = Environment.GetCommandLineArgs();
 
-				if (args.Length > 1 && args[1].Contains(".pdf"))
+				if (args.Length > 1 && args[1].IndexOf(".pdf", StringComparison.OrdinalIgnoreCase) >= 0)
 				{
-					try
-					{//Try-Catch is used because PDF might have a special name or something, which causes an exception
-						_appWriterService.PdfThreadDispatcher.BeginInvoke((Action)(() =>
-						{
-
+					_appWriterService.PdfThreadDispatcher.BeginInvoke((Action)(() =>
+					{
+						try
+						{//Try-Catch is used because PDF might have a special name or something, which causes an exception
 							_formPDFReader.Show();
 
 							_formPDFReader.PDF_openSpecificDocument(args[1]);
-
-						}));
-					}
-					catch (Exception)
-					{
-					}
+						}
+						catch (Exception)
+						{
+						}
+					}));
 				}
 
 
@@ -473,12 +475,13 @@ namespace AppWriter
 
 			if (!String.IsNullOrEmpty(_pdfToOpen))
 			{
+				var pdfToOpen = _pdfToOpen;
 				this._appWriterService.PdfThreadDispatcher.BeginInvoke((Action)(() =>
 				{
 
 					_formPDFReader.Show();
 
-					_formPDFReader.PDF_openSpecificDocument(_pdfToOpen);
+					_formPDFReader.PDF_openSpecificDocument(pdfToOpen);
 
 				}));
 

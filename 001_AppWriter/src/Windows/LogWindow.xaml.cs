@@ -40,10 +40,14 @@ namespace AppWriter.Windows
                     _renderResetEvent.WaitOne();
 
                     // A null entry is the stop signal, queued only by Window_Closed; it ends the
-                    // loop before any further render.
-                    if (_renderQueue.Contains(null)) { break; }
+                    // loop before any further render. Check and clear hold the queue's lock, so a
+                    // signal added in between is not cleared unseen.
+                    lock (_renderQueue)
+                    {
+                        if (_renderQueue.Contains(null)) { break; }
 
-                    _renderQueue.Clear();
+                        _renderQueue.Clear();
+                    }
 
                     RenderLogEntries();
                 }
@@ -54,14 +58,19 @@ namespace AppWriter.Windows
         {
             // Get a copy of the content to render.
             var content = new List<string>();
-            // Snapshot taken here so the UI delegate works on a fixed list.
-            for (int i = 0; i < _logEntries.Count(); i++)
+            // Snapshot taken here so the UI delegate works on a fixed list. The logger adds from
+            // other threads, so the copy holds the list's lock.
+            lock (_logEntries)
             {
-                content.Add(_logEntries[i]);
+                for (int i = 0; i < _logEntries.Count(); i++)
+                {
+                    content.Add(_logEntries[i]);
+                }
             }
 
             // Add a callback to do the work in a perferred thread. Used for UI, and renders at lower priority than user input (button presses etc).
-            Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.SystemIdle, new Action(() =>
+            // It is queued, not waited for: Window_Closed waits for this loop on the UI thread.
+            Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.SystemIdle, new Action(() =>
             {
                 // The whole list is rebuilt on every render, so old rows are cleared first.
                 LogEntries.Children.Clear();
@@ -90,16 +99,19 @@ namespace AppWriter.Windows
 
         private void _appWriterService_OnLogEntryAdded(object sender, Helpers.LogEventArgs e)
         {
-            _logEntries.Add(e.Message);
-
-            if (_logEntries.Count() > 200)
+            lock (_logEntries)
             {
-                // With 201 entries this removes the 2 oldest, leaving 199.
-                _logEntries.RemoveRange(0, (_logEntries.Count() - 200) + 1);
+                _logEntries.Add(e.Message);
+
+                if (_logEntries.Count() > 200)
+                {
+                    // With 201 entries this removes the 2 oldest, leaving 199.
+                    _logEntries.RemoveRange(0, (_logEntries.Count() - 200) + 1);
+                }
             }
 
             // The empty string only marks a render request; any non-null value works.
-            _renderQueue.Add("");
+            lock (_renderQueue) _renderQueue.Add("");
             _renderResetEvent.Set();
         }
 
@@ -107,7 +119,7 @@ namespace AppWriter.Windows
 
         private void ClickRefresh(object sender, RoutedEventArgs e)
         {
-            _renderQueue.Add("");
+            lock (_renderQueue) _renderQueue.Add("");
             _renderResetEvent.Set();
         }
 
@@ -135,14 +147,16 @@ namespace AppWriter.Windows
         {
             if ((bool)e.NewValue)
             {
-                _renderQueue.Add("");
+                lock (_renderQueue) _renderQueue.Add("");
                 _renderResetEvent.Set();
             }
         }
 
         private void Window_Closed(object sender, EventArgs e)
         {
-            _renderQueue.Add(null);
+            Helpers.Logger.OnLogEntryAdded -= _appWriterService_OnLogEntryAdded;
+
+            lock (_renderQueue) _renderQueue.Add(null);
             _renderResetEvent.Set();
 
             // Blocks until the render loop has seen the stop signal and exited.

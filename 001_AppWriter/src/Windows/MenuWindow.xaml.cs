@@ -203,7 +203,8 @@ namespace AppWriter.Windows
                     // while the stored URL is cleared on every click.
                     if(delta.Hours > 0 || delta.TotalDays > 1) {
                         this._latestPDFMessage = DateTime.Now;
-                        System.Windows.Forms.MessageBox.Show(new System.Windows.Forms.Form() { TopMost = true }, message, title, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
+                        using (var owner = new System.Windows.Forms.Form() { TopMost = true })
+                            System.Windows.Forms.MessageBox.Show(owner, message, title, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
                     }
                     _service.ClearPDFURL();
                 }
@@ -689,13 +690,15 @@ namespace AppWriter.Windows
         #region Drag window
         /// <summary>
         /// Any left press on the window body, outside controls that handle it, starts a drag.
-        /// DragMove returns only after the mouse is released.
+        /// DragMove returns only after the mouse is released, and its move loop takes that
+        /// release, so the release handling runs here.
         /// </summary>
         protected override void OnMouseLeftButtonDown(System.Windows.Input.MouseButtonEventArgs e)
         {
             inDrag = true;
             e.Handled = true;
             this.DragMove();
+            OnMouseLeftButtonUp(e);
         }
 
         /// <summary>

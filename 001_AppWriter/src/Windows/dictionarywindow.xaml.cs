@@ -102,14 +102,14 @@ namespace AppWriter.Windows
             StringBuilder cookieData = new StringBuilder(datasize);
             InternetGetCookieEx(url, cookieName, cookieData, ref datasize, httpOnly ? INTERNET_COOKIE_HTTPONLY : 0);
 
-            //To remove the cookie Name, split the data and takeLast to remove the cookie name.
+            //To remove the cookie Name, take the data after the first '=', which ends the name.
             if (cookieData.ToString().IndexOf('=') == -1)
             {
                 // No '=' means no cookie came back.
                 return null;
             }
-            // For example, "MID=abc123" gives "abc123".
-            return cookieData.ToString().Split('=').Last();
+            // For example, "MID=abc123" gives "abc123", and "MID=YWI=" gives "YWI=".
+            return cookieData.ToString().Substring(cookieData.ToString().IndexOf('=') + 1);
         }
 
         public void SetHeader(string Header)
