@@ -253,17 +253,8 @@ namespace WindowsFormsTestPDFXstuff
                 File.Move(outputFilename, fileName);
                 outputFilename = fileName;
 
-                // Set the password again. The file is read into memory first, because it is rewritten
-                // in place.
-                PdfReader reader = PdfHelper.GetReader(File.ReadAllBytes(outputFilename));
-                if (PDFPassword.HasPassword())
-                {
-                    using (var stream = new FileStream(outputFilename, FileMode.Create, FileAccess.Write))
-                    {
-                        PdfHelper.AddPassword(reader, stream, PDFPassword.Password, PDFPassword.Permissions);
-                    }
-                }
-                reader.Close();
+                // Set the password again
+                PDFPassword.AddToPdf(outputFilename);
             }
 
             int errorCode;

@@ -203,13 +203,10 @@ namespace WindowsFormsTestPDFXstuff
                     var outputString = process.StandardOutput.ReadToEnd();
                     var errorString = process.StandardError.ReadToEnd();
 
-                    // Any text on standard error counts as failure, and the original file is
-                    // restored to its path, over any partial output, before the exception is thrown.
+                    // Any text on standard error counts as failure; the catch below restores the
+                    // original file to its path before the exception leaves this method.
                     if (!string.IsNullOrEmpty(errorString))
                     {
-                        File.Copy(inputFile, fileName, true);
-                        File.Delete(inputFile);
-
                         // This is mapped to BadPasswordException so that IsPasswordCorrect returns
                         // false for a wrong password.
                         if (errorString.StartsWith("Bad owner or user password when reading document"))
