@@ -152,7 +152,7 @@ namespace AppWriter.Tests
                 var viewer = new FormPDFReader(service);
                 viewer.Show();
                 Ui.CollectMessages();
-                Ui.Answer<Form>(f => { if (f.Name == "PasswordForm") { Ui.Find<TextBox>(f).Text = "pw"; f.DialogResult = DialogResult.OK; } });
+                Ui.AnswerPassword("pw");
                 viewer.PDF_openSpecificDocument(path);
                 string first = Ocr(viewer);
                 // An earlier result still lies in the OCR folder (the viewer holds it open on Windows), so the new one gets a numbered name first.

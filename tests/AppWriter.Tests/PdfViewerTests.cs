@@ -73,6 +73,12 @@ namespace AppWriter.Tests
             });
         }
 
+        /// <summary>Answers the viewer's password prompts with password.</summary>
+        public static void AnswerPassword(string password)
+        {
+            Answer<Form>(f => { if (f.Name == "PasswordForm") { Find<TextBox>(f).Text = password; f.DialogResult = DialogResult.OK; } });
+        }
+
         /// <summary>Closes Mono's message boxes, keeping their texts.</summary>
         public static List<string> CollectMessages()
         {
@@ -229,7 +235,7 @@ namespace AppWriter.Tests
             {
                 Settings.Default.ShowEditPDFNotice = false;
                 var viewer = NewViewer();
-                Ui.Answer<Form>(f => { if (f.Name == "PasswordForm") { Ui.Find<TextBox>(f).Text = "pw"; f.DialogResult = DialogResult.OK; } });
+                Ui.AnswerPassword("pw");
                 viewer.PDF_openSpecificDocument(path);
                 Ui.Click(viewer, "Write");
                 viewer.axCoPDFXCview1.CurrentPage = 2;
@@ -270,7 +276,7 @@ namespace AppWriter.Tests
             {
                 Settings.Default.ShowEditPDFNotice = false;
                 var viewer = NewViewer();
-                Ui.Answer<Form>(f => { if (f.Name == "PasswordForm") { Ui.Find<TextBox>(f).Text = "secret"; f.DialogResult = DialogResult.OK; } });
+                Ui.AnswerPassword("secret");
                 viewer.PDF_openSpecificDocument(path);
                 Ui.Click(viewer, "Write");
                 byte[] before = File.ReadAllBytes(working);
