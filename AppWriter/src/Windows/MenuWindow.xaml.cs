@@ -30,7 +30,7 @@ namespace AppWriter.Windows
         private const int
             GWL_EXSTYLE = -20,
             WS_EX_NOACTIVATE = 0x08000000,
-            WS_EX_NOACTIVATE_OFF = ~0x08000000;
+            WS_EX_NOACTIVATE_OFF = ~WS_EX_NOACTIVATE;
         
         [System.Runtime.InteropServices.DllImport("user32.dll")]
         public static extern int GetWindowLong(IntPtr hWnd, int nIndex);
