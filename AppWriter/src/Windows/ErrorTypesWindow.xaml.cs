@@ -188,7 +188,7 @@ namespace AppWriter.Windows
         /// Custom OK/Cancel captions are registered just around this one Show call, so other
         /// message boxes keep their defaults.
         /// </summary>
-        private MessageBoxResult ShowDanishOKCancelMessageBox(string messageText, string boxCaption)
+        private MessageBoxResult ShowOKCancelMessageBox(string messageText, string boxCaption)
         {
             MessageBoxManager.OK = AppWriter.Resources.Translations.Ok;
             MessageBoxManager.Cancel = AppWriter.Resources.Translations.Cancel;
@@ -202,7 +202,7 @@ namespace AppWriter.Windows
         {
             if (_mouseSender == sender)
             {
-                var result = ShowDanishOKCancelMessageBox(AppWriter.Resources.Translations.Delete_this_type_of_error, AppWriter.Resources.Translations.Delete_error_type);
+                var result = ShowOKCancelMessageBox(AppWriter.Resources.Translations.Delete_this_type_of_error, AppWriter.Resources.Translations.Delete_error_type);
 
                 if (result == MessageBoxResult.OK)
                 {
