@@ -83,8 +83,6 @@ namespace WindowsFormsTestPDFXstuff
         IDictionary<string, PdfLayer> layers = pdfStamper.GetPdfLayers();
         foreach (KeyValuePair<string, PdfLayer> kv in layers)
         {
-          PdfLayer dl = kv.Value;
-          PdfName name = new PdfName(kv.Key);
           Console.WriteLine(kv.Key);
         }
 

@@ -413,7 +413,6 @@ namespace WindowsFormsTestPDFXstuff
             // If there was an error generating the pdf's
             if (Directory.Exists(tempDirectory))
             {
-                string[] fileNames = Directory.GetFiles(tempDirectory);
                 var i = 0;
                 foreach (var page in pages)
                 {
@@ -520,11 +519,8 @@ namespace WindowsFormsTestPDFXstuff
             string filenameOCRed;
             string[] filenames = new string[_numberOfPages];
 
-            var count = fileNames.Count();
-            int index = 0;
             foreach (var f in fileNames)
             {
-                index++;
                 if (f.Contains("OCRed.pdf"))
                     fileExists.Add(tempDirectory + Path.GetFileName(f));
             }

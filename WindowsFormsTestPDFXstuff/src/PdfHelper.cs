@@ -69,7 +69,7 @@ namespace WindowsFormsTestPDFXstuff
         {
             // The same string is passed as both the user and the owner password, and the flag
             // selects 128-bit encryption.
-            PdfEncryptor.Encrypt(reader, (Stream)outputStream, true, password, password, (int)permissions);
+            PdfEncryptor.Encrypt(reader, outputStream, true, password, password, (int)permissions);
         }
 
         /// <summary>

@@ -278,7 +278,6 @@ namespace AppWriter.Windows
       string dictionaryNameStr = dictionaryNameBlock.Text;
       TxtBlockRenameLabel.Text = AppWriter.Resources.Translations.Rename + " (" + dictionaryNameStr + "):";
       m_dictToRename = dictionaryNameStr;
-      string dictKey = GetKeyFromDictName(dictionaryNameStr);
       ButtonRenameExecute.Content = AppWriter.Resources.Translations.Rename;
       BtnAddDictionary.Visibility = Visibility.Collapsed;
       AddDictionaryBox.Visibility = Visibility.Collapsed;
