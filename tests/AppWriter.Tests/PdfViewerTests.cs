@@ -101,7 +101,7 @@ namespace AppWriter.Tests
         public static void PressEnter(Control control)
         {
             var wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
-            wndProc.Invoke(control, new object[] { Message.Create(control.Handle, 0x100, (IntPtr)Keys.Return, IntPtr.Zero) });
+            wndProc.Invoke(control, new object[] { Message.Create(control.Handle, Helpers.NativeMethods.WM_KEYDOWN, (IntPtr)Keys.Return, IntPtr.Zero) });
             wndProc.Invoke(control, new object[] { Message.Create(control.Handle, 0x102, (IntPtr)'\r', IntPtr.Zero) });
         }
 
